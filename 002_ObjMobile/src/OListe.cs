@@ -229,9 +229,9 @@ namespace ObjMobile
 
         /// <summary>
         /// The session quantity always grows by the record's quantity, whether the record is merged
-        /// or appended. A GFRecordEan that IsSame as the last one read is merged into the last
-        /// record only when that record sits at or after PosPrecompt. Records before PosPrecompt
-        /// are never merged into.
+        /// or appended. A GFRecordEan that IsSame as the last record of the file is merged into it
+        /// only when that record sits at or after PosPrecompt. Records before PosPrecompt are never
+        /// merged into.
         /// </summary>
         public void Add(GFRecord record)
         {
@@ -239,6 +239,8 @@ namespace ObjMobile
             { _QteSession += ((GFRecordEan)record).Qte; }
 
             bool same_last = false;
+            if (this._CurrentFile.Records() > 0)
+                _CurrentFile.Get(_CurrentFile.Records() - 1);
             if ((this._CurrentFile.Records() > 0) && record.IsSame(_CurrentFile.dernier_lu))
             {
                 ///

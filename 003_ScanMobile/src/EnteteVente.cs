@@ -1,10 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using datalogic.device2005;
 using datalogic.pdc;
-using datalogic.pdc.code;
-using datalogic.pdc.misc;
 
 namespace ScanMobile
 {
@@ -50,6 +47,7 @@ namespace ScanMobile
 			// range throws.
 			sw.WriteLine( Convert.ToInt16(mag.Code) );
 			sw.WriteLine( Convert.ToInt16(vend.Code) );
+			_num_mag = mag.Code;
 
             // These values become the defaults shown the next time CustomElements builds the
             // panel.

@@ -53,7 +53,7 @@ namespace ScanMobile
                 {
                     throw new Exception("Le magasin débité ne peut pas etre égal au magasin crédité !");
                 }
-                // The controls keep their designer-default range, so the decimal fits in a short.
+                // The controls run to 999, so the decimal fits in a short.
                 _couplemag.MagCred = (short) numericUpDownCred.Value;
                 _couplemag.MagDeb = (short) numericUpDownDeb.Value;
                 // Set before Close so the caller reads OK.
@@ -141,6 +141,7 @@ namespace ScanMobile
             // numericUpDownDeb
             // 
             this.numericUpDownDeb.Location = new System.Drawing.Point(136, 48);
+            this.numericUpDownDeb.Maximum = new decimal(new int[] {999, 0, 0, 0});
             this.numericUpDownDeb.Name = "numericUpDownDeb";
             this.numericUpDownDeb.Size = new System.Drawing.Size(84, 22);
             this.numericUpDownDeb.TabIndex = 5;
@@ -148,6 +149,7 @@ namespace ScanMobile
             // numericUpDownCred
             // 
             this.numericUpDownCred.Location = new System.Drawing.Point(136, 72);
+            this.numericUpDownCred.Maximum = new decimal(new int[] {999, 0, 0, 0});
             this.numericUpDownCred.Name = "numericUpDownCred";
             this.numericUpDownCred.Size = new System.Drawing.Size(84, 22);
             this.numericUpDownCred.TabIndex = 4;

@@ -2,10 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using datalogic.device2005;
 using datalogic.pdc;
-using datalogic.pdc.code;
-using datalogic.pdc.misc;
 using GFiles;
 using ObjMobile;
 
@@ -374,9 +371,10 @@ namespace ScanMobile
                 }
 
                 // In automatic price mode the price box is disabled but keeps its last value, so
-                // the fixed price is reused for each code. F2 always gives two decimals: 12.5
-                // becomes "12.50", with the current culture's decimal separator.
-                string ch_prix = string.Format("{0:F2}", Convert.ToDecimal(textBoxPVU.Text));
+                // the fixed price is reused for each code. '.' and ',' are both read as the decimal
+                // separator, as IsNumeric accepts them. F2 always gives two decimals: 12.5 becomes
+                // "12.50", with the current culture's decimal separator.
+                string ch_prix = string.Format("{0:F2}", Convert.ToDecimal(textBoxPVU.Text.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture));
                 listViewChgPrix.Items.Add(
                     new ListViewItem(new string[2] { record.EanFormatted, ch_prix }));
                 ReInit();

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using datalogic.pdc;
-using datalogic.device;
 using GFiles;
 using ObjMobile;
 using System.IO;

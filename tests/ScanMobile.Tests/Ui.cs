@@ -1,0 +1,199 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using ObjMobile;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ScanMobile.Tests
+{
+    /// <summary>
+    /// Drives the program's forms as a user would: each step waits for the next open form of its
+    /// type (modal dialogs included) and acts on it; a watchdog closes everything after 30 s.
+    /// </summary>
+    internal static class Ui
+    {
+        private class Step
+        {
+            public string TypeName;
+            public Action<Form> Act;
+        }
+
+        private static readonly Queue<Step> steps = new Queue<Step>();
+        private static readonly List<Exception> errors = new List<Exception>();
+
+        public static void On<T>(Action<T> act) where T : Form
+        {
+            steps.Enqueue(new Step { TypeName = typeof(T).Name, Act = f => act((T)f) });
+        }
+
+        /// <summary>The next MessageBox: its text is checked, then it is answered.</summary>
+        public static void OnMessage(string contains, DialogResult answer)
+        {
+            steps.Enqueue(new Step
+            {
+                TypeName = "MessageBoxForm",
+                Act = f =>
+                {
+                    Assert.Contains(contains, Get<string>(f, "msgbox_text"));
+                    f.DialogResult = answer;
+                }
+            });
+        }
+
+        /// <summary>Runs start, which shows forms, while the queued steps act on them.</summary>
+        public static void Run(Action start)
+        {
+            errors.Clear();
+            DateTime limit = DateTime.Now.AddSeconds(30);
+            Timer timer = new Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                if (DateTime.Now > limit)
+                {
+                    timer.Stop();
+                    errors.Add(new TimeoutException("steps left: " + steps.Count));
+                    steps.Clear();
+                    for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
+                        Application.OpenForms[i].Close();
+                    return;
+                }
+                if (steps.Count == 0)
+                    return;
+                Form form = null;
+                foreach (Form f in Application.OpenForms)
+                    if (f.Visible && f.GetType().Name == steps.Peek().TypeName)
+                        form = f;
+                if (form == null)
+                    return;
+                Step step = steps.Dequeue();
+                try
+                {
+                    step.Act(form);
+                }
+                catch (Exception ex)
+                {
+                    errors.Add(ex);
+                    form.Close();
+                }
+            };
+            timer.Start();
+            try
+            {
+                start();
+            }
+            finally
+            {
+                timer.Stop();
+                timer.Dispose();
+            }
+            int left = steps.Count;
+            steps.Clear();
+            if (errors.Count > 0)
+                throw new Exception("UI step failed", errors[0]);
+            Assert.Equal(0, left);
+        }
+
+        public static T Get<T>(object o, string field)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo fi = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+                if (fi != null)
+                    return (T)fi.GetValue(o);
+            }
+            throw new MissingFieldException(o.GetType().Name, field);
+        }
+
+        public static void Click(object o, string field)
+        {
+            Control c = Get<Control>(o, field);
+            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>Clicks a menu item of the form.</summary>
+        public static void Menu(object o, string field)
+        {
+            Get<MenuItem>(o, field).PerformClick();
+        }
+
+        public static void Type(object o, string field, string text)
+        {
+            Get<Control>(o, field).Text = text;
+        }
+
+        public static void Enter(object o, string field)
+        {
+            Control c = Get<Control>(o, field);
+            typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { new KeyPressEventArgs('\r') });
+        }
+
+        public static void Value(object o, string field, decimal value)
+        {
+            Get<NumericUpDown>(o, field).Value = value;
+        }
+
+        public static void Check(object o, string field, bool value)
+        {
+            Get<CheckBox>(o, field).Checked = value;
+        }
+    }
+
+    /// <summary>
+    /// The folders beside ObjMobile.dll that the program uses: "Fichiers Systeme" is fixed by
+    /// Parametres, documents go to a fresh "Fichiers Articles" for each test.
+    /// </summary>
+    public abstract class ProgramTest : IDisposable
+    {
+        private static int stamp = 0;
+        protected readonly string Articles;
+
+        protected ProgramTest()
+        {
+            Articles = Path.Combine(Path.GetTempPath(), "scanmobile-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Articles);
+            Parametres.Rep_Files = Articles;
+            Parametres.bKeyCheck = true;
+            Parametres.bCheckExistEAN = true;
+            Parametres.bRFSCheck = false;
+            Parametres.bClavierAuto = false;
+            Parametres.bDp = false;
+            Parametres.bDq = false;
+            Parametres.Laser = 0;
+            Directory.CreateDirectory(Parametres.Rep_System);
+            foreach (string f in new[] { "params.dat", "barcodes.dat" })
+                File.Delete(Path.Combine(Parametres.Rep_System, f));
+            Parametres.LoadParams();
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+        }
+
+        /// <summary>
+        /// Writes a file of "Fichiers Systeme" with a write time of its own, so the tables that
+        /// reload on a new time see each change.
+        /// </summary>
+        protected static void SystemFile(string name, params string[] lines)
+        {
+            string path = Path.Combine(Parametres.Rep_System, name);
+            File.WriteAllLines(path, lines);
+            File.SetLastWriteTime(path, new DateTime(2001, 1, 1).AddMinutes(++stamp));
+        }
+
+        protected string[] Documents(string pattern)
+        {
+            string[] files = Directory.GetFiles(Articles, pattern);
+            Array.Sort(files);
+            return files;
+        }
+
+        public void Dispose()
+        {
+            for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
+                Application.OpenForms[i].Close();
+            Directory.Delete(Articles, true);
+        }
+    }
+}
