@@ -18,24 +18,34 @@ namespace ScanMobile.Tests
     {
         private class Step
         {
-            public string TypeName;
+            public Predicate<Form> Match;
             public Action<Form> Act;
         }
 
-        private static readonly Queue<Step> steps = new Queue<Step>();
+        private static readonly List<Step> steps = new List<Step>();
+        /// <summary>While a step acts, the steps it adds come first, for the dialogs it opens.</summary>
+        private static int front = -1;
+
+        private static void Add(Step step)
+        {
+            if (front < 0)
+                steps.Add(step);
+            else
+                steps.Insert(front++, step);
+        }
         private static readonly List<Exception> errors = new List<Exception>();
 
         public static void On<T>(Action<T> act) where T : Form
         {
-            steps.Enqueue(new Step { TypeName = typeof(T).Name, Act = f => act((T)f) });
+            Add(new Step { Match = f => f is T, Act = f => act((T)f) });
         }
 
         /// <summary>The next MessageBox: its text is checked, then it is answered.</summary>
         public static void OnMessage(string contains, DialogResult answer)
         {
-            steps.Enqueue(new Step
+            Add(new Step
             {
-                TypeName = "MessageBoxForm",
+                Match = f => f.GetType().Name == "MessageBoxForm",
                 Act = f =>
                 {
                     Assert.Contains(contains, Get<string>(f, "msgbox_text"));
@@ -44,51 +54,73 @@ namespace ScanMobile.Tests
             });
         }
 
+        private static DateTime limit;
+
+        /// <summary>
+        /// A timer of its own for each level of dialogs: a timer does not tick again while its
+        /// own step waits in a dialog it opened.
+        /// </summary>
+        private static Timer Pump()
+        {
+            Timer timer = new Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate { Tick(); };
+            timer.Start();
+            return timer;
+        }
+
+        private static void Tick()
+        {
+            if (DateTime.Now > limit)
+            {
+                if (steps.Count > 0 || errors.Count == 0)
+                    errors.Add(new TimeoutException("steps left: " + steps.Count));
+                steps.Clear();
+                for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
+                    Application.OpenForms[i].Close();
+                return;
+            }
+            if (steps.Count == 0)
+                return;
+            Form form = null;
+            foreach (Form f in Application.OpenForms)
+                if (f.Visible && steps[0].Match(f))
+                    form = f;
+            if (form == null)
+                return;
+            Step step = steps[0];
+            steps.RemoveAt(0);
+            int outer = front;
+            front = 0;
+            Timer inner = Pump();
+            try
+            {
+                step.Act(form);
+            }
+            catch (Exception ex)
+            {
+                errors.Add(ex);
+                form.Close();
+            }
+            finally
+            {
+                inner.Dispose();
+                front = outer;
+            }
+        }
+
         /// <summary>Runs start, which shows forms, while the queued steps act on them.</summary>
         public static void Run(Action start)
         {
             errors.Clear();
-            DateTime limit = DateTime.Now.AddSeconds(30);
-            Timer timer = new Timer();
-            timer.Interval = 50;
-            timer.Tick += delegate
-            {
-                if (DateTime.Now > limit)
-                {
-                    timer.Stop();
-                    errors.Add(new TimeoutException("steps left: " + steps.Count));
-                    steps.Clear();
-                    for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
-                        Application.OpenForms[i].Close();
-                    return;
-                }
-                if (steps.Count == 0)
-                    return;
-                Form form = null;
-                foreach (Form f in Application.OpenForms)
-                    if (f.Visible && f.GetType().Name == steps.Peek().TypeName)
-                        form = f;
-                if (form == null)
-                    return;
-                Step step = steps.Dequeue();
-                try
-                {
-                    step.Act(form);
-                }
-                catch (Exception ex)
-                {
-                    errors.Add(ex);
-                    form.Close();
-                }
-            };
-            timer.Start();
+            limit = DateTime.Now.AddSeconds(30);
+            Timer timer = Pump();
             try
             {
                 start();
             }
             finally
             {
-                timer.Stop();
                 timer.Dispose();
             }
             int left = steps.Count;
