@@ -40,7 +40,7 @@ namespace ScanMobile
             this.mag.Code = tr.ReadLine();
             // Convert.ToBoolean accepts the "True"/"False" text written by bool.ToString; other
             // text throws.
-            this.CheckAllMag.Checked = Convert.ToBoolean(tr.ReadLine());
+            this.CheckAllMag.CheckState = Convert.ToBoolean(tr.ReadLine()) ? CheckState.Checked : CheckState.Unchecked;
             this.CheckSolde.Checked = Convert.ToBoolean(tr.ReadLine());
         }
 

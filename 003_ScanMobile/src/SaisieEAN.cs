@@ -391,8 +391,9 @@ namespace ScanMobile {
 			}
 			labelPrecomptage.Text = Source.Qte.ToString();
 			// stoper le précomptage
+			// Set through CheckState, which raises CheckStateChanged on every runtime.
 			if ((Source.Qte >= Source.QteAttendue) && (OldQte < Source.QteAttendue)) {
-				checkBoxPrecomptage.Checked = false;
+				checkBoxPrecomptage.CheckState = CheckState.Unchecked;
 			}
 		}
 		

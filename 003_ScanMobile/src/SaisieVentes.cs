@@ -756,7 +756,7 @@ namespace ScanMobile
 			            // Convert.ToInt32 throws if the saved quantity is not a whole number, for
 			            // example one edited by hand in the file.
 			            this.numericUpDownQte.Value = Convert.ToInt32(this.listViewDebits.Items[this.listViewDebits.FocusedItem.Index].SubItems[1].Text);
-			            this.CheckSolde.Checked = Convert.ToBoolean(this.listViewDebits.Items[this.listViewDebits.FocusedItem.Index].SubItems[2].Text);
+			            this.CheckSolde.CheckState = Convert.ToBoolean(this.listViewDebits.Items[this.listViewDebits.FocusedItem.Index].SubItems[2].Text) ? CheckState.Checked : CheckState.Unchecked;
 			            this.textBoxRemise.Text = this.listViewDebits.Items[this.listViewDebits.FocusedItem.Index].SubItems[3].Text;
 			            this.AutoKeyBoardTextBoxCArt.Focus();
                         AutoKeyBoardTextBoxCArt.SelectAll();

@@ -242,5 +242,101 @@ namespace ScanMobile.Tests
             Assert.Equal(Ean + "Q1", Assert.Single(Lines(Assert.Single(Documents("INV*.SPD")))).ToString());
             Assert.Equal(Ean2, price);
         }
+
+        /// <summary>
+        /// A pre-count of 2 reached on the second scan is resumed, then a third scan and the box
+        /// unchecked show "3 ... au lieu de 2"; each answer does what SaisieEAN expects.
+        /// </summary>
+        [Theory]
+        [InlineData(DialogResult.No, 4, true)]
+        [InlineData(DialogResult.Cancel, 1, false)]
+        [InlineData(DialogResult.Yes, 4, false)]
+        public void Precount_end_resumes_erases_or_keeps_the_counted_lines(DialogResult answer, int lines, bool counting)
+        {
+            string[] messages = new string[2];
+            Create<SaisieEAN>(new EnteteInvent(), e => { },
+                s =>
+                {
+                    Scan(s, Ean);
+                    Ui.Check(s, "checkBoxPrecomptage", true);
+                    Ui.Value(s, "nUP_MaxPrecomptage", 2);
+                    Ui.On<PrecomptageQueFaire>(d => { messages[0] = Ui.Get<Label>(d, "labelMessage").Text; Ui.Click(d, "buttonReprendre"); });
+                    Scan(s, Ean2);
+                    Scan(s, "123");
+                    Scan(s, Ean);
+                    Ui.On<PrecomptageQueFaire>(d =>
+                    {
+                        messages[1] = Ui.Get<Label>(d, "labelMessage").Text;
+                        Ui.Click(d, answer == DialogResult.No ? "buttonReprendre" : answer == DialogResult.Cancel ? "buttonEffacer" : "buttonConserver");
+                    });
+                    Ui.Check(s, "checkBoxPrecomptage", false);
+                    Assert.Equal(counting, Ui.Get<CheckBox>(s, "checkBoxPrecomptage").Checked);
+                    Assert.Equal(counting, Ui.Get<Precomptage>(s, "Precompteur") != null);
+                });
+
+            Assert.Equal(new[] { "", "Vous avez saisi 3 articles au lieu de 2 attendus..." }, messages);
+            Assert.Equal(lines, Lines(Assert.Single(Documents("INV*.SPD"))).Length);
+        }
+
+        [Fact]
+        public void Unknown_code_in_the_reference_file_is_still_added_and_known_codes_match_padded()
+        {
+            SystemFile("barcodes.dat", "0000000000123", Ean2);
+            bool known = false, unknown = true;
+            Create<SaisieEAN>(new EnteteInvent(), e => { },
+                s =>
+                {
+                    known = s.CheckExistingEAN("123") && s.CheckExistingEAN(Ean2);
+                    unknown = s.CheckExistingEAN(Ean);
+                    Scan(s, Ean);
+                });
+
+            Assert.True(known);
+            Assert.False(unknown);
+            Assert.Equal(Ean + "Q1", Assert.Single(Lines(Assert.Single(Documents("INV*.SPD")))).ToString());
+        }
+
+        /// <summary>
+        /// A repeated code merges into the last line of the file, not into the line that was last
+        /// read (here by Modifier on the first line).
+        /// </summary>
+        [Fact]
+        public void Repeated_code_after_Modifier_on_another_line_is_a_new_line()
+        {
+            Create<SaisieEAN>(new EnteteInvent(), e => { },
+                s =>
+                {
+                    Scan(s, Ean);
+                    Scan(s, Ean);
+                    Scan(s, "123");
+                    OListe list = Ui.Get<OListe>(s, "ListePanel");
+                    list.SelectItem(0);
+                    Ui.On<ModifEan>(m => Ui.Click(m, "buttonValid"));
+                    Ui.Menu(list, "menuItemModify");
+                    Scan(s, Ean);
+                });
+
+            Assert.Equal(new[] { Ean + "Q2", "0000000000123Q1", Ean + "Q1" },
+                Array.ConvertAll(Lines(Assert.Single(Documents("INV*.SPD"))), l => l.ToString()));
+        }
+
+        [Fact]
+        public void Store_pair_above_100_is_edited_in_ModifCoupleMag()
+        {
+            GFRecordCoupleMag pair = new GFRecordCoupleMag();
+            pair.MagDeb = 120;
+            pair.MagCred = 130;
+            ModifCoupleMag dialog = new ModifCoupleMag(pair);
+            dialog.Show();
+            Ui.Value(dialog, "numericUpDownCred", 120);
+            Ui.OnMessage("ne peut pas etre égal", DialogResult.OK);
+            Ui.Run(() => Ui.Click(dialog, "buttonValid"));
+            Assert.Equal("D120C130", pair.ToString());
+
+            Ui.Value(dialog, "numericUpDownCred", 999);
+            Ui.Click(dialog, "buttonValid");
+            Assert.Equal("D120C999", pair.ToString());
+            Assert.Equal(DialogResult.OK, dialog.DialogResult);
+        }
     }
 }

@@ -23,15 +23,18 @@ namespace ScanMobile.Tests
         }
 
         private static readonly List<Step> steps = new List<Step>();
-        /// <summary>While a step acts, the steps it adds come first, for the dialogs it opens.</summary>
-        private static int front = -1;
+        /// <summary>
+        /// While a step acts, the steps it adds, for the dialogs it opens, come before the tail
+        /// of steps that were waiting when it started.
+        /// </summary>
+        private static int tail = -1;
 
         private static void Add(Step step)
         {
-            if (front < 0)
+            if (tail < 0)
                 steps.Add(step);
             else
-                steps.Insert(front++, step);
+                steps.Insert(steps.Count - tail, step);
         }
         private static readonly List<Exception> errors = new List<Exception>();
 
@@ -90,8 +93,8 @@ namespace ScanMobile.Tests
                 return;
             Step step = steps[0];
             steps.RemoveAt(0);
-            int outer = front;
-            front = 0;
+            int outer = tail;
+            tail = steps.Count;
             Timer inner = Pump();
             try
             {
@@ -105,7 +108,7 @@ namespace ScanMobile.Tests
             finally
             {
                 inner.Dispose();
-                front = outer;
+                tail = outer;
             }
         }
 
@@ -169,9 +172,10 @@ namespace ScanMobile.Tests
             Get<NumericUpDown>(o, field).Value = value;
         }
 
+        /// <summary>As a tap does: through CheckState, which raises CheckStateChanged.</summary>
         public static void Check(object o, string field, bool value)
         {
-            Get<CheckBox>(o, field).Checked = value;
+            Get<CheckBox>(o, field).CheckState = value ? CheckState.Checked : CheckState.Unchecked;
         }
     }
 
