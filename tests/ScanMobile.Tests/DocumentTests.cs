@@ -9,14 +9,14 @@ using Xunit;
 namespace ScanMobile.Tests
 {
     /// <summary>
-    /// The document jobs, started behind the licence check from a Liste as the menu opens it.
+    /// Documents started behind the licence check from a Liste as the menu opens it.
     /// </summary>
-    public class DocumentTests : ProgramTest
+    public abstract class DocumentTest : ProgramTest
     {
         protected const string Ean = "3017620422003";
         protected const string Ean2 = "4006381333931";
 
-        public DocumentTests()
+        protected DocumentTest()
         {
             SystemFile("magasins.dat", "\"5\";\"ROUBAIX\"", "\"12\";\"LILLE\"");
             SystemFile("vendeurs.dat", "\"3\";\"MARTIN\"");
@@ -72,6 +72,10 @@ namespace ScanMobile.Tests
             Ui.Enter(s, "AutoKeyBoardTextBoxCArt");
         }
 
+    }
+
+    public class DocumentTests : DocumentTest
+    {
         [Fact]
         public void Inventory_lines_are_kept_in_the_document_and_reopened()
         {
