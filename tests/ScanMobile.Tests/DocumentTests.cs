@@ -243,8 +243,18 @@ namespace ScanMobile.Tests
                     price = Ui.Get<Control>(s, "AutoKeyBoardTextBoxCArt").Text;
                 });
 
+            string sale = null;
+            Create<SaisieVentes>(new EnteteVente(), e => { },
+                s =>
+                {
+                    Ui.Get<Control>(s, "AutoKeyBoardTextBoxCArt").Focus();
+                    ScannerAccess.Scanner.Decode(Ean);
+                    sale = Ui.Get<Control>(s, "AutoKeyBoardTextBoxCArt").Text;
+                });
+
             Assert.Equal(Ean + "Q1", Assert.Single(Lines(Assert.Single(Documents("INV*.SPD")))).ToString());
             Assert.Equal(Ean2, price);
+            Assert.Equal(Ean, sale);
         }
 
         /// <summary>

@@ -109,10 +109,20 @@ namespace ScanMobile.Tests
             Reopen<SaisieChgPrix>(prices, 0, s => price = Cells(Ui.Get<ListView>(s, "listViewChgPrix")));
             Liste sales = Create<SaisieVentes>(new EnteteVente(), e => { }, s => { });
             File.WriteAllLines(Assert.Single(Documents("VENTE*.SPD")), new[] { "\"123\";\"2\";\"True\";\"10\";\"\";\"\";\"NO\"" });
-            Reopen<SaisieVentes>(sales, 0, s => sale = Cells(Ui.Get<ListView>(s, "listViewDebits")));
+            bool discount = false;
+            Reopen<SaisieVentes>(sales, 0, s =>
+            {
+                ListView lines = Ui.Get<ListView>(s, "listViewDebits");
+                sale = Cells(lines);
+                lines.Items[0].Selected = true;
+                lines.Items[0].Focused = true;
+                Ui.Menu(s, "menuItemModify");
+                discount = Ui.Get<Control>(s, "textBoxRemise").Enabled;
+            });
 
             Assert.Equal(new[] { "123", "1,50" }, price);
             Assert.Equal(new[] { "123", "2", "True", "10", "", "", "NO" }, sale);
+            Assert.True(discount);
         }
 
         private static string[] Cells(ListView view)
