@@ -47,11 +47,12 @@ namespace ScanMobile.Tests
 
         protected static string[] Row(Liste liste, int row)
         {
-            ListViewItem item = Ui.Get<ListView>(liste, "listViewListFichiers").Items[row];
-            string[] cells = new string[item.SubItems.Count];
-            for (int i = 0; i < cells.Length; i++)
-                cells[i] = item.SubItems[i].Text;
-            return cells;
+            return Cells(Ui.Get<ListView>(liste, "listViewListFichiers").Items[row]);
+        }
+
+        protected static string[] Cells(ListViewItem item)
+        {
+            return item.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text).ToArray();
         }
 
         protected static GFRecord[] Lines(string spd)
@@ -71,7 +72,6 @@ namespace ScanMobile.Tests
             Ui.Type(s, "AutoKeyBoardTextBoxCArt", code);
             Ui.Enter(s, "AutoKeyBoardTextBoxCArt");
         }
-
     }
 
     public class DocumentTests : DocumentTest

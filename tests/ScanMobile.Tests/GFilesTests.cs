@@ -9,7 +9,7 @@ namespace ScanMobile.Tests
     {
         private readonly string path = Path.GetTempFileName();
 
-        private static GFRecordEan Ean(string code, short qte)
+        internal static GFRecordEan Ean(string code, short qte)
         {
             GFRecordEan record = new GFRecordEan();
             record.Ean = code;

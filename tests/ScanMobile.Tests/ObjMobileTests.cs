@@ -107,16 +107,8 @@ namespace ScanMobile.Tests
                 File.Create(path).Close();
             OListe list = new OListe(200, 100, path);
             foreach (string code in codes)
-                list.Add(Record(code, 1));
+                list.Add(GFilesTests.Ean(code, 1));
             return list;
-        }
-
-        private static GFRecordEan Record(string code, short qte)
-        {
-            GFRecordEan record = new GFRecordEan();
-            record.Ean = code;
-            record.Qte = qte;
-            return record;
         }
 
         private string[] Content()
@@ -136,18 +128,18 @@ namespace ScanMobile.Tests
         {
             OListe list = List("123", "123");
             list.PosPrecompt = list.Records;
-            list.Add(Record("123", 1));
-            list.Add(Record("123", 2));
+            list.Add(GFilesTests.Ean("123", 1));
+            list.Add(GFilesTests.Ean("123", 2));
             Assert.Equal(new[] { "0000000000123Q2", "0000000000123Q3" }, Content());
         }
 
         [Fact]
         public void List_delete_truncate_and_statistics_keep_session_and_total_quantities()
         {
-            List("123").Add(Record("124", 5));
+            List("123").Add(GFilesTests.Ean("124", 5));
             OListe list = List();
-            list.Add(Record("125", 2));
-            list.Add(Record("126", 3));
+            list.Add(GFilesTests.Ean("125", 2));
+            list.Add(GFilesTests.Ean("126", 3));
             int[] stats = null;
             list.ShowStats += (session, total) => stats = new[] { session, total };
 
@@ -169,7 +161,7 @@ namespace ScanMobile.Tests
             pair.MagDeb = 5;
             pair.MagCred = 12;
             list.Add(pair);
-            list.Add(Record("123", 1));
+            list.Add(GFilesTests.Ean("123", 1));
             list.SelectItem(0);
             Ui.Menu(list, "menuItemDelete");
             Assert.Equal(new[] { "D005C012", "0000000000123Q1" }, Content());

@@ -127,8 +127,7 @@ namespace ScanMobile.Tests
 
         private static string[] Cells(ListView view)
         {
-            Assert.Single(view.Items);
-            return view.Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text).ToArray();
+            return Cells(Assert.Single(view.Items.Cast<ListViewItem>()));
         }
 
         [Theory]
