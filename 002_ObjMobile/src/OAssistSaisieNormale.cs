@@ -53,10 +53,10 @@ namespace ObjMobile
 			Controls.Add(controlSaisieBox) ;
 
 			// The handler reads controlSaisieBox, so it is subscribed only after that is set. The
-			// size set earlier fires no handler, so designer positions stand until the next
-			// resize.
+			// size set earlier fired no handler, so the layout is run once here.
 			Resize					+=	new System.EventHandler(OAssistantSaisieNormale_Resize) ;
 			buttonHelp.Click		+=	new System.EventHandler(buttonHelp_Click) ;
+			OAssistantSaisieNormale_Resize(this, System.EventArgs.Empty) ;
 		}
 		
 		/// <summary>

@@ -216,6 +216,43 @@ namespace ScanMobile.Tests
             Assert.Equal(3, rows);
         }
 
+        /// <summary>
+        /// The "?" buttons of a sale (store, salesperson, RFS) list their tables; Valider puts the
+        /// chosen code in the box and its name beside it.
+        /// </summary>
+        [Fact]
+        public void Code_pickers_list_the_file_and_set_the_chosen_code()
+        {
+            string[] listed = null, picked = null;
+            Action<int> pick = row => Ui.On<OCorrespondances>(c =>
+            {
+                ListView view = Ui.Get<ListView>(c, "listView");
+                listed = listed ?? new[] { view.Items[0].Text, view.Items[0].SubItems[1].Text, view.Items[1].Text };
+                view.Items[row].Selected = true;
+                Ui.Click(c, "buttonValid");
+            });
+            Create<SaisieVentes>(new EnteteVente(), e =>
+            {
+                OAssistantMag mag = Ui.Get<OAssistantMag>(e, "mag");
+                OAssistantVendeur vend = Ui.Get<OAssistantVendeur>(e, "vend");
+                pick(1);
+                Ui.Click(mag, "buttonHelp");
+                pick(0);
+                Ui.Click(vend, "buttonHelp");
+                picked = new[] { mag.Code, Ui.Get<Label>(mag, "labelAssSaisie").Text, vend.Code, Ui.Get<Label>(vend, "labelAssSaisie").Text };
+            }, s =>
+            {
+                OAssistantRFS rfs = Ui.Get<OAssistantRFS>(s, "AssistRFS");
+                Ui.Click(s, "buttonCBtoRFS");
+                pick(0);
+                Ui.Click(rfs, "buttonHelp");
+                picked = picked.Concat(new[] { rfs.Code, Ui.Get<Label>(rfs, "labelNom").Text }).ToArray();
+            });
+
+            Assert.Equal(new[] { "5", "ROUBAIX", "12" }, listed);
+            Assert.Equal(new[] { "12", "LILLE", "3", "MARTIN", "A12", "TEE-SHIRT" }, picked);
+        }
+
         private class ScannerAccess : WhiteForm
         {
             public static datalogic.pdc.DLScanner Scanner

@@ -61,45 +61,6 @@ namespace ScanMobile.Tests
             Assert.Null(OAssistantRFS.RFS());
         }
 
-        /// <summary>The "?" buttons list the tables; Valider puts the chosen code in the box.</summary>
-        [Fact]
-        public void Code_pickers_list_the_file_and_set_the_chosen_code()
-        {
-            SystemFile("magasins.dat", "\"5\";\"ROUBAIX\"", "\"12\";\"LILLE\"");
-            SystemFile("rfs.dat", "\"A12\";\"TEE-SHIRT\"");
-            OAssistantMag mag = new OAssistantMag();
-            OAssistantRFS rfs = new OAssistantRFS();
-            Form form = new Form();
-            form.Controls.Add(mag);
-            form.Controls.Add(rfs);
-            form.Show();
-            string[] listed = null;
-            Ui.On<OCorrespondances>(c =>
-            {
-                ListView view = Ui.Get<ListView>(c, "listView");
-                listed = new[] { view.Items[0].Text, view.Items[0].SubItems[1].Text, view.Items[1].Text };
-                view.Items[1].Selected = true;
-                Ui.Click(c, "buttonValid");
-            });
-            Ui.On<OCorrespondances>(c =>
-            {
-                Ui.Get<ListView>(c, "listView").Items[0].Selected = true;
-                Ui.Click(c, "buttonValid");
-            });
-            Ui.Run(() =>
-            {
-                Ui.Click(mag, "buttonHelp");
-                Ui.Click(rfs, "buttonHelp");
-            });
-
-            Assert.Equal(new[] { "5", "ROUBAIX", "12" }, listed);
-            Assert.Equal("12", mag.Code);
-            Assert.Equal("LILLE", Ui.Get<Label>(mag, "labelAssSaisie").Text);
-            Assert.Equal("A12", rfs.Code);
-            Assert.Equal("TEE-SHIRT", Ui.Get<Label>(rfs, "labelNom").Text);
-            form.Close();
-        }
-
         private OListe List(params string[] codes)
         {
             string path = Path.Combine(Articles, "list.SPD");

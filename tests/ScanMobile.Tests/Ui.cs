@@ -144,9 +144,12 @@ namespace ScanMobile.Tests
             throw new MissingFieldException(o.GetType().Name, field);
         }
 
+        /// <summary>Clicks a control where a user can: inside its parent's client area.</summary>
         public static void Click(object o, string field)
         {
             Control c = Get<Control>(o, field);
+            if (c.Parent != null)
+                Assert.True(c.Parent.ClientRectangle.Contains(c.Bounds), field + " lies outside " + c.Parent.GetType().Name);
             typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { EventArgs.Empty });
         }
 
