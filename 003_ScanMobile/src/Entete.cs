@@ -432,9 +432,10 @@ namespace ScanMobile
                 // WriteEntete are lost.
                 sw = new StreamWriter(this.current_file); // Open the file for writing (overwrites the existing file).
                 sw.WriteLine(tdate);//date
-                // An empty or blank label is replaced with a label built from the date.
+                // An empty or blank label is replaced with a label built from the date as the
+                // screen shows it.
                 if (plibelle.Trim() == "")
-                    sw.WriteLine(String.Format("Fichier du {0}", tdate));//libelle
+                    sw.WriteLine(String.Format("Fichier du {0}", GetDateValue(textBoxDate.Text).ToShortDateString()));//libelle
                 else
                     sw.WriteLine(plibelle);//libelle
                 this.WriteEntete(sw);

@@ -252,7 +252,7 @@ namespace ScanMobile
             ReInit();
             this.Text = "Changements de prix";
             LoadFile();
-            AutoKeyBoardTextBoxCArt.Focus();
+            ActiveControl = AutoKeyBoardTextBoxCArt;
             AutoKeyBoardTextBoxCArt.KeyPress += new KeyPressEventHandler(AutoKeyBoardTextBoxCArt_KeyPress);
             AutoKeyBoardTextBoxCArt.GotFocus += new EventHandler(AutoKeyBoardTextBoxCArt_GotFocus);
             AutoKeyBoardTextBoxCArt.LostFocus += new EventHandler(AutoKeyBoardTextBoxCArt_LostFocus);

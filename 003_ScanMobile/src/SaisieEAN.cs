@@ -260,7 +260,7 @@ namespace ScanMobile {
 			InitializeComponent();
 
 			EnableQte(false);
-			AutoKeyBoardTextBoxCArt.Focus();
+			ActiveControl = AutoKeyBoardTextBoxCArt;
 			AssumeCreation();
 
 			AutoKeyBoardTextBoxCArt.KeyPress+=new KeyPressEventHandler(this.Saisie_KeyPress);

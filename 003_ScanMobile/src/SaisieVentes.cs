@@ -82,7 +82,7 @@ namespace ScanMobile
 			LoadFile();
 
 			// Set cursor as the text in the text box.
-			this.AutoKeyBoardTextBoxCArt.Focus();
+			this.ActiveControl = this.AutoKeyBoardTextBoxCArt;
 
 			this.AutoKeyBoardTextBoxCArt.KeyPress += new KeyPressEventHandler(textBoxCodeBarres_KeyPress);
             this.AutoKeyBoardTextBoxCArt.GotFocus += new EventHandler(AutoKeyBoardTextBoxCArt_GotFocus);

@@ -269,13 +269,11 @@ namespace ScanMobile.Tests
             Create<SaisieEAN>(new EnteteInvent(), e => { },
                 s =>
                 {
-                    Ui.Get<Control>(s, "AutoKeyBoardTextBoxCArt").Focus();
                     ScannerAccess.Scanner.Decode(Ean);
                 });
             Create<SaisieChgPrix>(new EnteteChgPrix(), e => { },
                 s =>
                 {
-                    Ui.Get<Control>(s, "AutoKeyBoardTextBoxCArt").Focus();
                     ScannerAccess.Scanner.Decode(Ean2);
                     price = Ui.Get<Control>(s, "AutoKeyBoardTextBoxCArt").Text;
                 });
@@ -284,7 +282,6 @@ namespace ScanMobile.Tests
             Create<SaisieVentes>(new EnteteVente(), e => { },
                 s =>
                 {
-                    Ui.Get<Control>(s, "AutoKeyBoardTextBoxCArt").Focus();
                     ScannerAccess.Scanner.Decode(Ean);
                     sale = Ui.Get<Control>(s, "AutoKeyBoardTextBoxCArt").Text;
                 });

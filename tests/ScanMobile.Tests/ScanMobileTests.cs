@@ -31,22 +31,22 @@ namespace ScanMobile.Tests
             EnteteReception header = new EnteteReception();
             header.Init("");
             header.Show();
-            Ui.Type(header, "textBoxDate", "1/2/2024");
+            Ui.Type(header, "textBoxDate", "7/12/2026");
             Ui.Get<OAssistantMag>(header, "mag").Code = "12";
             Ui.Get<AssistSaisieFournisseur>(header, "fourn").LibelleFournisseur = "ACME";
             Ui.Click(header, "buttonValid");
             string spe = Assert.Single(Documents("REC-*.SPE"));
             Assert.EndsWith(Path.GetFileName(spe), header.NomEntete);
-            Assert.Equal(new[] { "02/01/2024", "Fichier du 02/01/2024", "12", "ACME" }, File.ReadAllLines(spe));
+            Assert.Equal(new[] { "12/07/2026", "Fichier du 07/12/2026", "12", "ACME" }, File.ReadAllLines(spe));
 
             EnteteReception reopened = new EnteteReception();
             reopened.Init(spe);
             reopened.Show();
-            Assert.Equal("01/02/2024", Ui.Get<Control>(reopened, "textBoxDate").Text);
+            Assert.Equal("07/12/2026", Ui.Get<Control>(reopened, "textBoxDate").Text);
             Assert.Equal("ACME", Ui.Get<AssistSaisieFournisseur>(reopened, "fourn").LibelleFournisseur);
             Ui.Type(reopened, "textBoxLibelle", "Autre");
             Ui.Click(reopened, "buttonAnnuler");
-            Assert.Equal("Fichier du 02/01/2024", File.ReadAllLines(spe)[1]);
+            Assert.Equal("Fichier du 07/12/2026", File.ReadAllLines(spe)[1]);
         }
 
         [Fact]
