@@ -53,13 +53,17 @@ namespace OpenNETCF.IO
             get { return _drive.RootDirectory; }
         }
 
+        /// <summary>
+        /// The drives other than the file system's root: that one is the main storage, and its
+        /// name ends in the separator that the callers' join does not expect.
+        /// </summary>
         public static DriveInfo[] GetDrives()
         {
-            System.IO.DriveInfo[] drives = System.IO.DriveInfo.GetDrives();
-            DriveInfo[] result = new DriveInfo[drives.Length];
-            for (int i = 0; i < drives.Length; i++)
-                result[i] = new DriveInfo(drives[i]);
-            return result;
+            System.Collections.Generic.List<DriveInfo> result = new System.Collections.Generic.List<DriveInfo>();
+            foreach (System.IO.DriveInfo drive in System.IO.DriveInfo.GetDrives())
+                if (drive.RootDirectory.Parent != null)
+                    result.Add(new DriveInfo(drive));
+            return result.ToArray();
         }
     }
 }
