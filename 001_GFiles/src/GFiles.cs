@@ -36,6 +36,7 @@ namespace GFiles {
         public GestFile(string filename) {
             _filename = filename;
             current_pos = 0;
+            index_dernier_lu = -1;
         }
 
         #endregion
