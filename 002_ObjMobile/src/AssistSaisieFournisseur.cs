@@ -164,6 +164,7 @@ namespace ObjMobile
             // unchecked against the list.
             if ( ListSelect.DialogResult == System.Windows.Forms.DialogResult.OK )
                 textBoxFourn.Text   =   ListSelect.SelectedFournisseur ;
+            ListSelect.Dispose();
         }
     }
 }

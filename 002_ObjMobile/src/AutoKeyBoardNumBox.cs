@@ -52,8 +52,8 @@ namespace ObjMobile
             suppressOnGotFocus = true;
             if (!Focused)
                 Focus();
-            // EM_SETSEL takes a start and an end. With a start of 0, the length is also the end.
-            SendMessage(Handle, SETSEL, start, length);
+            // EM_SETSEL takes a start and an end.
+            SendMessage(Handle, SETSEL, start, start + length);
             suppressOnGotFocus = false;
         }
     }

@@ -125,6 +125,7 @@ namespace ObjMobile
 			// Code changes only on OK. Any other close keeps the previous value.
 			if ( Liste.DialogResult == System.Windows.Forms.DialogResult.OK )
 				Code	=	Liste.Code ;
+			Liste.Dispose() ;
 		}
 
 		private void OAssistantSaisieNormale_ChangeLabel(OAssistantSaisie Source, string Label)

@@ -96,6 +96,7 @@ namespace ObjMobile
 			
 			if ( Liste.DialogResult == System.Windows.Forms.DialogResult.OK )
 				Code	=	Liste.Code ;
+			Liste.Dispose() ;
 		}
 
 		private void OAssistSaisieVente_ChangeLabel(OAssistantSaisie Source, string Label)

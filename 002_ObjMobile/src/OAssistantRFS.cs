@@ -89,6 +89,8 @@ namespace ObjMobile
         {
             // Picks up any change made to the code file since the last load.
             Correspondance = RFS();
+            if (Correspondance == null)
+                Correspondance = new OCorrespondanceTable();
         }
     }
 }

@@ -105,6 +105,8 @@ namespace ObjMobile
 		protected override void ReLoad()
 		{
 			Correspondance = Vendeurs();
+			if (Correspondance == null)
+				Correspondance = new OCorrespondanceTable();
 		}
 
 	}

@@ -221,7 +221,9 @@ namespace ObjMobile
 				if ( _InfoText != "" )
 				{
 					e.Graphics.DrawString(_InfoText, fnt2, brush, posX2, posY2) ;
+					fnt2.Dispose() ;
 				}
+				brush.Dispose() ;
 			}
 			catch
 			{

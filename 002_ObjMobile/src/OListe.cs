@@ -194,7 +194,8 @@ namespace ObjMobile
         /// <summary>
         /// Removes every record after position and takes their quantities off the session total.
         /// The loop ends only when an exception is thrown, normally by Next reading past the end.
-        /// Any exception is swallowed.
+        /// Any exception is swallowed. A selection among the removed records moves to the last
+        /// record kept.
         /// </summary>
         public void TronquerFile(int position)
         {
@@ -212,6 +213,11 @@ namespace ObjMobile
             catch { }
             _CurrentFile.Truncate(position);
             _QteSession -= qte;
+            if (IndexSelected >= position)
+            {
+                IndexSelected = -1;
+                SelectItem(position - 1);
+            }
         }
 
         /// <summary>
@@ -421,10 +427,11 @@ namespace ObjMobile
 
                             Brush brush;
                             if (IndexSelected == i)
-                            { db.FillRectangle(new SolidBrush(SystemColors.Highlight), rect); brush = new SolidBrush(SystemColors.HighlightText); }
-                            else { db.FillRectangle(new SolidBrush(SystemColors.Window), rect); brush = new SolidBrush(SystemColors.WindowText); }
+                            { db.FillRectangle(SystemBrushes.Highlight, rect); brush = SystemBrushes.HighlightText; }
+                            else { db.FillRectangle(SystemBrushes.Window, rect); brush = SystemBrushes.WindowText; }
 
-                            db.DrawString(rc.ToString(), new Font("Arial", 8, FontStyle.Regular), brush, 5, position);
+                            using (Font font = new Font("Arial", 8, FontStyle.Regular))
+                                db.DrawString(rc.ToString(), font, brush, 5, position);
                         }
                         position += hauteur_code;
                     }
@@ -441,25 +448,27 @@ namespace ObjMobile
             // Clears the area below the last drawn row so stale rows do not stay on screen.
             if ((int)position < this.Bounds.Bottom - 2)
             {
-                db.FillRectangle(new SolidBrush(SystemColors.Window), new Rectangle(2, (int)position,
+                db.FillRectangle(SystemBrushes.Window, new Rectangle(2, (int)position,
                     this.Width - 4, this.Bounds.Height - 1 - (int)position));
             }
-            db.DrawLine(new Pen(Color.White), 1, 1, 1, this.Height - 2);
+            db.DrawLine(Pens.White, 1, 1, 1, this.Height - 2);
             if (Records > nb_affichables)
             {
-                db.DrawLine(new Pen(Color.White), this.Width - vScrollBar1.Width - 1, 1,
+                db.DrawLine(Pens.White, this.Width - vScrollBar1.Width - 1, 1,
                     this.Width - vScrollBar1.Width - 1, this.Height - 2);
             }
             else
             {
-                db.DrawLine(new Pen(Color.White), this.Width - 2, 1, this.Width - 2,
+                db.DrawLine(Pens.White, this.Width - 2, 1, this.Width - 2,
                     this.Height - 2);
             }
-            db.DrawRectangle(new Pen(Color.Black), new Rectangle(0, 0, this.Width - 1, this.Height - 1));
+            db.DrawRectangle(Pens.Black, new Rectangle(0, 0, this.Width - 1, this.Height - 1));
 
             if (Parametres.ListDoubleBuffering)
             {
                 e.Graphics.DrawImage(db_bitmap, 0, 0);
+                db.Dispose();
+                db_bitmap.Dispose();
             }
         }
 
@@ -598,7 +607,8 @@ namespace ObjMobile
                 }
 
                 // After a delete the last record is selected, not the neighbour of the deleted
-                // one.
+                // one, and none when the file is empty.
+                IndexSelected = -1;
                 SelectItem(_CurrentFile.Records() - 1);
                 Invalidate();
             }

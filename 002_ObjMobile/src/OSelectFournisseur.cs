@@ -60,6 +60,7 @@ namespace ObjMobile
             // 
             this.listView1.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.listView1.Columns.Add(this.columnHeader1);
+            this.listView1.ContextMenu = this.contextMenuValidation;
             this.listView1.FullRowSelect = true;
             this.listView1.Location = new System.Drawing.Point(8, 28);
             this.listView1.Name = "listView1";

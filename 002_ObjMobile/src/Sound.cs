@@ -9,7 +9,7 @@ namespace ObjMobile
 {
     public class Sound
     {
-        public const int VolumeMax = 0xffff;
+        public const uint VolumeMax = 0xffffffff;
 
         [DllImport("coredll.dll")]
         public extern static int waveOutGetVolume(System.IntPtr hwo, out uint dwVolume);
@@ -36,10 +36,9 @@ namespace ObjMobile
             System.Reflection.Assembly currentAssembly = System.Reflection.Assembly.GetExecutingAssembly();
             // The resource name is the default namespace, then the folder, then the file name.
             // Renaming any of these breaks the lookup.
-            System.IO.Stream sample = currentAssembly.GetManifestResourceStream("ObjMobile.Ressources.ding.wav");
-
-            SoundPlayer soundPlayer = new SoundPlayer(sample);
-            soundPlayer.Play();
+            using (System.IO.Stream sample = currentAssembly.GetManifestResourceStream("ObjMobile.Ressources.ding.wav"))
+            using (SoundPlayer soundPlayer = new SoundPlayer(sample))
+                soundPlayer.PlaySync();
 
             waveOutSetVolume(System.IntPtr.Zero, dwSave);
         }

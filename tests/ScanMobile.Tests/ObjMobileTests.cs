@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using GFiles;
 using ObjMobile;
@@ -61,6 +62,16 @@ namespace ScanMobile.Tests
             Assert.Null(OAssistantRFS.RFS());
         }
 
+        [Fact]
+        public void Number_box_selects_length_characters_from_start()
+        {
+            AutoKeyBoardNumBox box = new AutoKeyBoardNumBox();
+            box.Maximum = 99999;
+            box.Value = 12345;
+            box.Select(2, 3);
+            Assert.Equal("345", box.Controls.OfType<TextBox>().Single().SelectedText);
+        }
+
         private OListe List(params string[] codes)
         {
             string path = Path.Combine(Articles, "list.SPD");
@@ -112,6 +123,17 @@ namespace ScanMobile.Tests
 
             Assert.Equal(new[] { "0000000000123Q1", "0000000000124Q5" }, Content());
             Assert.Equal(new[] { 0, 6 }, stats);
+
+            // The menu after a truncation, then after deleting the only record left.
+            Ui.Popup(list, "contextMenuCodes");
+            Assert.Equal("Modifier 124Q5", Ui.Get<MenuItem>(list, "menuItemModify").Text);
+            list.TronquerFile(1);
+            list.SelectItem(0);
+            Ui.OnMessage("supprimer 0000000000123Q1", DialogResult.Yes);
+            Ui.Run(() => Ui.Menu(list, "menuItemDelete"));
+            Ui.Popup(list, "contextMenuCodes");
+            Assert.False(Ui.Get<MenuItem>(list, "menuItemModify").Enabled);
+            Assert.Empty(Content());
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using ObjMobile;
@@ -159,14 +160,23 @@ namespace ScanMobile.Tests
             Get<MenuItem>(o, field).PerformClick();
         }
 
+        /// <summary>Opens a context menu, as a long press does.</summary>
+        public static void Popup(object o, string field)
+        {
+            typeof(ContextMenu).GetMethod("OnPopup", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Get<ContextMenu>(o, field), new object[] { EventArgs.Empty });
+        }
+
         public static void Type(object o, string field, string text)
         {
             Get<Control>(o, field).Text = text;
         }
 
+        /// <summary>Enter in the control; a number box takes it in its text, as a keypad does.</summary>
         public static void Enter(object o, string field)
         {
             Control c = Get<Control>(o, field);
+            if (c is UpDownBase)
+                c = c.Controls.OfType<TextBox>().Single();
             typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { new KeyPressEventArgs('\r') });
         }
 
