@@ -113,11 +113,12 @@ namespace ScanMobile
 				for(int i = Files.Length-1;i>=0;i--)
 				{
 					StreamReader sr = new StreamReader(Files[i]);
-					DateTime Date = Convert.ToDateTime(sr.ReadLine(), CultureInfo.InvariantCulture);
+					string date = sr.ReadLine();
 					string Entete = sr.ReadLine();
 					string headercode = sr.ReadLine();
 					string codefou = sr.ReadLine();
 					sr.Close();
+					DateTime Date = Convert.ToDateTime(date, CultureInfo.InvariantCulture);
 
 					ListViewItem item;
 					string mag = null;

@@ -450,42 +450,49 @@ namespace ScanMobile
 			// object. The menu waits until it closes.
 			Liste p = new ScanMobile.Liste(new EnteteInvent());
 			p.ShowDialog();
+			p.Dispose();
 		}
 
 		private void oButtonTransfert_Click(object sender, System.EventArgs e)
 		{
 			Liste p = new ScanMobile.Liste(new EnteteTransfert());
 			p.ShowDialog();
+			p.Dispose();
 		}
 
 		private void oButtonRecep_Click(object sender, System.EventArgs e)
 		{
 			Liste p = new ScanMobile.Liste(new EnteteReception());
 			p.ShowDialog();
+			p.Dispose();
 		}
 
 		private void oButtonRetFourn_Click(object sender, System.EventArgs e)
 		{
 			Liste p = new ScanMobile.Liste(new EnteteRetFournisseur());
 			p.ShowDialog();
+			p.Dispose();
 		}
 
 		private void oButtonVente_Click(object sender, System.EventArgs e)
 		{
 			Liste p = new ScanMobile.Liste(new EnteteVente());
 			p.ShowDialog();
+			p.Dispose();
 		}
 
 		private void oButtonChgPrix_Click(object sender, System.EventArgs e)
 		{
 			Liste p = new ScanMobile.Liste(new EnteteChgPrix());
 			p.ShowDialog();
+			p.Dispose();
 		}
 
 		private void oButtonVisuelOpt_Click(object sender, System.EventArgs e)
 		{
 			Options o = new ScanMobile.Options();
 			o.ShowDialog();
+			o.Dispose();
 		}
 
 		private void oButtonVisuelQuit_Click(object sender, System.EventArgs e)

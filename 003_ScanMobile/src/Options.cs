@@ -171,18 +171,21 @@ namespace ScanMobile
 		{
 			OptionsAbout oMessageBox = new OptionsAbout();
 			oMessageBox.ShowDialog();
+			oMessageBox.Dispose();
 		}
 
 		private void buttonOptGen_Click(object sender, System.EventArgs e)
 		{
 			OptionsGenerales oMessageBox = new OptionsGenerales();
 			oMessageBox.ShowDialog();
+			oMessageBox.Dispose();
 		}
 
 		private void buttonOptEAN_Click(object sender, System.EventArgs e)
 		{
 			OptionsEAN oMessageBox = new OptionsEAN();
 			oMessageBox.ShowDialog();
+			oMessageBox.Dispose();
 		}
 
 
@@ -190,6 +193,7 @@ namespace ScanMobile
         {
             ScanMobile.OptionsLaser oMessageBox = new OptionsLaser();
             oMessageBox.ShowDialog();
+            oMessageBox.Dispose();
         }
 
 

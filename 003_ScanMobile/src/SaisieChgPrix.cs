@@ -491,10 +491,12 @@ namespace ScanMobile
 
 		private void checkBoxPrixAuto_CheckStateChanged(object sender, System.EventArgs e)
 		{
-			// An empty price returns early, so the price box's enabled state is left as it was.
-			if( textBoxPVU.Text.Trim() == "")
+			// Checking the box with an empty price unchecks it again, so there is always a price to
+			// reuse in automatic mode.
+			if( checkBoxPrixAuto.Checked && textBoxPVU.Text.Trim() == "")
 			{
 				DisplayError("Veuillez d'abord saisir un prix !");
+				checkBoxPrixAuto.CheckState = CheckState.Unchecked;
 				textBoxPVU.Focus();
 				return;
 			}

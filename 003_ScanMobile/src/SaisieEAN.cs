@@ -417,7 +417,7 @@ namespace ScanMobile {
 				System.Drawing.Brush brushText = null;
 				if (IsSelected) {
 					// sélection
-					g.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.SystemColors.Highlight), Bounds);
+					g.FillRectangle(System.Drawing.SystemBrushes.Highlight, Bounds);
 					if ((Precompteur !=null) && (Precompteur.AppartientAuPrecomptage(IndexRecord))) {
 						brushText=new System.Drawing.SolidBrush(ObjMobile.Parametres.CouleurPrecompteHighlight);
 					} else {
@@ -425,7 +425,7 @@ namespace ScanMobile {
 					}
 				} else {
 					// normal
-					g.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.SystemColors.Window ), Bounds);
+					g.FillRectangle(System.Drawing.SystemBrushes.Window, Bounds);
 					if ((Precompteur !=null) && (Precompteur.AppartientAuPrecomptage(IndexRecord))) {
 						brushText=new System.Drawing.SolidBrush(ObjMobile.Parametres.CouleurPrecompte);
 					} else {
@@ -435,9 +435,11 @@ namespace ScanMobile {
 
 				// Splits each row at 65% of its width: the code on the left, the quantity on the
 				// right.
-				g.DrawLine(new System.Drawing.Pen(System.Drawing.Color.Gray), (int)(Bounds.Width*largTotal), Bounds.Y, (int)(Bounds.Width*largTotal), Bounds.Bottom-1);
+				g.DrawLine(System.Drawing.Pens.Gray, (int)(Bounds.Width*largTotal), Bounds.Y, (int)(Bounds.Width*largTotal), Bounds.Bottom-1);
 				g.DrawString(ean.EanFormatted, f, brushText, Bounds.X + 32, Bounds.Y);
 				g.DrawString(String.Format("Qté: {0}", ean.Qte), f, brushText, Bounds.Width*largTotal + 8, Bounds.Y);
+				f.Dispose();
+				brushText.Dispose();
 				
 				Ownerdraw = true;
 			} else if (record is GFiles.GFRecordCoupleMag) {
@@ -447,17 +449,19 @@ namespace ScanMobile {
 				System.Drawing.Brush brushText = null;
 				if (IsSelected) {
 					// sélection
-					g.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.SystemColors.Highlight), Bounds);
+					g.FillRectangle(System.Drawing.SystemBrushes.Highlight, Bounds);
 					brushText=new System.Drawing.SolidBrush(System.Drawing.SystemColors.HighlightText);
 				} else {
 					// normal
-					g.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.SystemColors.Window ), Bounds);
+					g.FillRectangle(System.Drawing.SystemBrushes.Window, Bounds);
 					brushText=new System.Drawing.SolidBrush(ObjMobile.Parametres.CouleurCoupleMag);
 				}
 
 				// Arguments are in reverse order: {1} is MagDeb and {0} is MagCred, so the debit
 				// store is shown first.
 				g.DrawString(String.Format("Mag. Déb : {1}, Mag. Créd. : {0}", coupleMag.MagCred, coupleMag.MagDeb), f, brushText, Bounds.X + 4, Bounds.Y);
+				f.Dispose();
+				brushText.Dispose();
 				
 				Ownerdraw = true;
 			}

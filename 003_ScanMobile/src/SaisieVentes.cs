@@ -278,12 +278,12 @@ namespace ScanMobile
 			// 
 			this.numericUpDownQte.Location = new System.Drawing.Point(76, 50);
 			this.numericUpDownQte.Maximum = new decimal(new int[] {
-			10000000,
+			32767,
 			0,
 			0,
 			0});
 			this.numericUpDownQte.Minimum = new decimal(new int[] {
-			10000000,
+			32767,
 			0,
 			0,
 			-2147483648});
@@ -389,9 +389,10 @@ namespace ScanMobile
 		private void LoadFile()
 		{
 
+			StreamReader myFile = null;
 			try
 			{
-				StreamReader myFile = new StreamReader(codes_file);
+				myFile = new StreamReader(codes_file);
 				string myLine;
 				while ((myLine = myFile.ReadLine()) != null)
 				{
@@ -403,9 +404,9 @@ namespace ScanMobile
 					string[] subLine = myLine.Split(delimiterChars);
 					if (subLine.Length > 3)
 					{
-                        // A line needs at least four fields to pass this test, yet seven are read,
-                        // so a line with four to six fields throws and the catch stops the load,
-                        // leaving only the lines read before it.
+                        // A line needs at least four fields; the missing ones of a line with four
+                        // to six are read as empty.
+                        Array.Resize(ref subLine, 7);
                         this.listViewDebits.Items.Add(new ListViewItem(new string[] {
 							subLine[0], // Code barre
 							subLine[1], // Quantité
@@ -417,12 +418,15 @@ namespace ScanMobile
                         }));
 					}
 				}
-
-				myFile.Close();
 			}
 			catch(Exception err)
 			{
 				System.Windows.Forms.MessageBox.Show(err.Message, "Erreur rencontrée lors du chargement du fichier !");
+			}
+			finally
+			{
+				if (myFile != null)
+					myFile.Close();
 			}
 
 		}
@@ -546,8 +550,7 @@ namespace ScanMobile
 				}
 
 				GFRecordEan myLine = new GFRecordEan();
-				// The quantity is narrowed to short here, but the list stores the full decimal
-				// value from the box, whose range goes up to ten million either way.
+				// The box runs from -32767 to 32767, so the quantity fits in a short.
 				myLine.Qte = (short)this.numericUpDownQte.Value;
 			    myLine.Ean = this.AutoKeyBoardTextBoxCArt.Text;
 
@@ -856,10 +859,11 @@ namespace ScanMobile
 
         /// <summary>
         /// RFS mode turns the discount box into a sale price entry, which is always enabled, and
-        /// hides the clearance box.
+        /// clears and hides the clearance box.
         /// </summary>
         private void ToRFS()
         {
+            this.CheckSolde.Checked = false;
             AssistRFS.Controls[2].Focus();
             this.buttonCBtoRFS.Text = "RFS";
             this.buttonCBtoRFS.Invalidate();

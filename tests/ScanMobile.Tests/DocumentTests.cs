@@ -160,6 +160,8 @@ namespace ScanMobile.Tests
                 e => Ui.Get<OAssistantMag>(e, "mag").Code = "12",
                 s =>
                 {
+                    Ui.OnMessage("saisir un prix", DialogResult.OK);
+                    Ui.Check(s, "checkBoxPrixAuto", true);
                     Ui.Type(s, "AutoKeyBoardTextBoxCArt", Ean);
                     Ui.Enter(s, "AutoKeyBoardTextBoxCArt");
                     Ui.Type(s, "textBoxPVU", "3.20");
@@ -190,6 +192,9 @@ namespace ScanMobile.Tests
                 {
                     title = Ui.Get<Label>(s, "labelTitre").Text;
                     Ui.Type(s, "AutoKeyBoardTextBoxCArt", Ean);
+                    Ui.Type(s, "numericUpDownQte", "40000");
+                    Ui.Enter(s, "numericUpDownQte");
+                    Ui.Type(s, "AutoKeyBoardTextBoxCArt", Ean);
                     Ui.Value(s, "numericUpDownQte", 2);
                     Ui.Menu(s, "menuItemQteAuto");
                     Ui.Enter(s, "numericUpDownQte");
@@ -197,6 +202,7 @@ namespace ScanMobile.Tests
                     Ui.Check(s, "CheckSolde", true);
                     Ui.Type(s, "textBoxRemise", "10");
                     Ui.Enter(s, "textBoxRemise");
+                    Ui.Check(s, "CheckSolde", true);
                     Ui.Click(s, "buttonCBtoRFS");
                     Ui.Get<OAssistantRFS>(s, "AssistRFS").Code = "A12";
                     Ui.Type(s, "textBoxRemise", "15,50");
@@ -204,16 +210,19 @@ namespace ScanMobile.Tests
                 });
 
             Assert.Equal("Saisie des Ventes du magasin 12", title);
+            string spd = Assert.Single(Documents("VENTE*.SPD"));
             Assert.Equal(new[]
             {
+                "\"3017620422003\";\"32767\";\"False\";\"0,00\";\"\";\"\";\"NO\"",
                 "\"3017620422003\";\"2\";\"False\";\"0,00\";\"\";\"\";\"NO\"",
                 "\"4006381333931\";\"2\";\"True\";\"10\";\"\";\"\";\"NO\"",
                 "\"A12\";\"2\";\"False\";\"15,50\";\"\";\"\";\"YES\""
-            }, File.ReadAllLines(Assert.Single(Documents("VENTE*.SPD"))));
+            }, File.ReadAllLines(spd));
             Assert.Equal(new[] { "12", "3" }, File.ReadAllLines(Assert.Single(Documents("VENTE*.SPE"))).Skip(2));
+            File.WriteAllLines(spd, new[] { "\"123\";\"1\";\"False\";\"0,00\"" }.Concat(File.ReadAllLines(spd)));
             int rows = -1;
             Reopen<SaisieVentes>(liste, 0, s => rows = Ui.Get<ListView>(s, "listViewDebits").Items.Count);
-            Assert.Equal(3, rows);
+            Assert.Equal(5, rows);
         }
 
         /// <summary>
@@ -224,6 +233,7 @@ namespace ScanMobile.Tests
         public void Code_pickers_list_the_file_and_set_the_chosen_code()
         {
             string[] listed = null, picked = null;
+            int unreadable = -1;
             Action<int> pick = row => Ui.On<OCorrespondances>(c =>
             {
                 ListView view = Ui.Get<ListView>(c, "listView");
@@ -240,6 +250,9 @@ namespace ScanMobile.Tests
                 pick(0);
                 Ui.Click(vend, "buttonHelp");
                 picked = new[] { mag.Code, Ui.Get<Label>(mag, "labelAssSaisie").Text, vend.Code, Ui.Get<Label>(vend, "labelAssSaisie").Text };
+                SystemFile("vendeurs.dat", "\"3\";\"MARTIN\"", "\"3\";\"DURAND\"");
+                Ui.On<OCorrespondances>(c => { unreadable = Ui.Get<ListView>(c, "listView").Items.Count; Ui.Click(c, "buttonAnnul"); });
+                Ui.Click(vend, "buttonHelp");
             }, s =>
             {
                 OAssistantRFS rfs = Ui.Get<OAssistantRFS>(s, "AssistRFS");
@@ -251,6 +264,7 @@ namespace ScanMobile.Tests
 
             Assert.Equal(new[] { "5", "ROUBAIX", "12" }, listed);
             Assert.Equal(new[] { "12", "LILLE", "3", "MARTIN", "A12", "TEE-SHIRT" }, picked);
+            Assert.Equal(0, unreadable);
         }
 
         private class ScannerAccess : WhiteForm
