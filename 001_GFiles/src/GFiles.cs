@@ -177,7 +177,7 @@ namespace GFiles {
                     Byte[] Tbuffer = new Byte[GFRecord.SizeOf];
                     // Read bytes from the file.
                     fs.Read(Tbuffer, 0, GFRecord.SizeOf);
-                    //on le réecrit a l'indexindex
+                    //on le réecrit a l'index
                     fs.Seek(index * GFRecord.SizeOf, SeekOrigin.Begin);
                     fs.Write(Tbuffer, 0, GFRecord.SizeOf);
                 }
@@ -198,7 +198,7 @@ namespace GFiles {
             try {
                 fs = new FileStream(_filename, FileMode.Open);
                 // Keeps exactly pos records. Zero empties the file.
-                fs.SetLength((pos + 0) * GFRecord.SizeOf);
+                fs.SetLength(pos * GFRecord.SizeOf);
             }
             catch (Exception ex) {
                 throw new Exception(String.Format("Err. Truncate : {0}", ex.Message), ex);
