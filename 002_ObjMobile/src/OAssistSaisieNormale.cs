@@ -32,7 +32,7 @@ namespace ObjMobile
 			//
 			// Relation avec les parents
 			//
-			ChangeLabel				+=	new ChangeLabelEventHandler(OAssistantSaisieNormale_ChangeLabel) ;
+			ChangeLabel				+=	new ChangeLabelEventHandler(OAssistSaisieNormale_ChangeLabel) ;
 			buttonHelp.Icone		=	OButtonVisuel.LoadIconIfExist("ObjMobile.Ressources.look.png") ;
 			buttonHelp.bWhiteStyle	=	true ;
 			
@@ -54,9 +54,9 @@ namespace ObjMobile
 
 			// The handler reads controlSaisieBox, so it is subscribed only after that is set. The
 			// size set earlier fired no handler, so the layout is run once here.
-			Resize					+=	new System.EventHandler(OAssistantSaisieNormale_Resize) ;
+			Resize					+=	new System.EventHandler(OAssistSaisieNormale_Resize) ;
 			buttonHelp.Click		+=	new System.EventHandler(buttonHelp_Click) ;
-			OAssistantSaisieNormale_Resize(this, System.EventArgs.Empty) ;
+			OAssistSaisieNormale_Resize(this, System.EventArgs.Empty) ;
 		}
 		
 		/// <summary>
@@ -97,7 +97,7 @@ namespace ObjMobile
 			Size							=	new System.Drawing.Size(188, 40);
 		}
 
-		private void OAssistantSaisieNormale_Resize(object sender, System.EventArgs e)
+		private void OAssistSaisieNormale_Resize(object sender, System.EventArgs e)
 		{
 		    int		HorizMargin		=	8 ;
 		    
@@ -120,7 +120,7 @@ namespace ObjMobile
 			ReLoad() ;
 			
 
-            OCorrespondances	Liste	=	new OCorrespondances(Code, String.Format("Liste des choix possibles"), Correspondance) ;			
+            OCorrespondances	Liste	=	new OCorrespondances(Code, "Liste des choix possibles", Correspondance) ;			
 			Liste.ShowDialog() ;
 			// Code changes only on OK. Any other close keeps the previous value.
 			if ( Liste.DialogResult == System.Windows.Forms.DialogResult.OK )
@@ -128,7 +128,7 @@ namespace ObjMobile
 			Liste.Dispose() ;
 		}
 
-		private void OAssistantSaisieNormale_ChangeLabel(OAssistantSaisie Source, string Label)
+		private void OAssistSaisieNormale_ChangeLabel(OAssistantSaisie Source, string Label)
 		{
 			labelAssSaisie.Text		=	Label;
 		}

@@ -39,7 +39,7 @@ namespace ObjMobile
 			Controls.Add(controlSaisieBox) ;
 
 			// Subscribed after controlSaisieBox is set, since the handler reads it.
-			Resize					+=	new System.EventHandler(OAssistantSaisie_Resize) ;
+			Resize					+=	new System.EventHandler(OAssistSaisieVente_Resize) ;
 			buttonHelp.Click		+=	new System.EventHandler(buttonHelp_Click) ;
 		}
 		
@@ -77,7 +77,7 @@ namespace ObjMobile
 			Size					=	new System.Drawing.Size(148, 20);
 		}
 
-		private void OAssistantSaisie_Resize(object sender, System.EventArgs e)
+		private void OAssistSaisieVente_Resize(object sender, System.EventArgs e)
 		{
 			int		wmarge			=	8;
 			
@@ -91,7 +91,7 @@ namespace ObjMobile
 		private void buttonHelp_Click(object sender, System.EventArgs e)
 		{
 			// There is no ReLoad here, so the list uses the table obtained at construction.
-			OCorrespondances	Liste	=	new OCorrespondances(Code, String.Format("Liste des choix possibles"), Correspondance) ;			
+			OCorrespondances	Liste	=	new OCorrespondances(Code, "Liste des choix possibles", Correspondance) ;			
 			Liste.ShowDialog() ;
 			
 			if ( Liste.DialogResult == System.Windows.Forms.DialogResult.OK )

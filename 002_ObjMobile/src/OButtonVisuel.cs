@@ -187,7 +187,7 @@ namespace ObjMobile
 					// square icon is drawn 20 by 20 at 3,3.
 					int newHeight = (int) (Height * 0.8);
 					int newWidth = (int) (ratio * newHeight);
-					int CoordBmpY = (int) ((Height - newHeight) / 2);
+					int CoordBmpY = (Height - newHeight) / 2;
 					// The pressed offset moves the icon down and right, since the Y value is also
 					// used for X.
 					if (bSelected)

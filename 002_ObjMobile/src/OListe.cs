@@ -187,7 +187,7 @@ namespace ObjMobile
             contextMenuCodes.Disposed += new EventHandler(this.contextMenuCodes_Disposed);
 
             LastMouseTimer.Enabled = false;
-            LastMouseTimer.Tick += new EventHandler(t_Tick);
+            LastMouseTimer.Tick += new EventHandler(LastMouseTimer_Tick);
 
         }
 
@@ -378,8 +378,7 @@ namespace ObjMobile
                 //
                 // Tentative de synchro memoire 
                 //
-                Rectangle rect = this.Bounds;
-                db_bitmap = new Bitmap(rect.Width, this.Bounds.Height);
+                db_bitmap = new Bitmap(this.Bounds.Width, this.Bounds.Height);
                 db = Graphics.FromImage(db_bitmap);
             }
 
@@ -508,7 +507,7 @@ namespace ObjMobile
             LastMouseTimer.Enabled = true;
         }
 
-        void t_Tick(object sender, EventArgs e)
+        void LastMouseTimer_Tick(object sender, EventArgs e)
         {
             LastMouseTimer.Enabled = false;
             contextMenuCodes.Show(this, LastMousePoint);
@@ -538,8 +537,7 @@ namespace ObjMobile
                 if ((pclic.Y < hauteur_total) &&
                     (pclic.Y > 0))
                 {
-                    int offset = -1;
-                    offset = (int)((pclic.Y - 1) / hauteur_code);
+                    int offset = (int)((pclic.Y - 1) / hauteur_code);
                     IndexSelected = PremAffich + offset;
                 }
                 if (old != IndexSelected)

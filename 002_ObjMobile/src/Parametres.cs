@@ -243,7 +243,7 @@ namespace ObjMobile
 			}
 			catch
 			{
-				NewColor = Color.Black;;
+				NewColor = Color.Black;
 			}
 			return NewColor;
 		}

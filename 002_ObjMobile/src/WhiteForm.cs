@@ -49,9 +49,9 @@ namespace ObjMobile
 
         public static void EnableScanner()
         {
-			// Only a Laser setting of 3 touches the scanner. Any other value makes both methods do
+			// Only the Memor laser touches the scanner. Any other value makes both methods do
 			// nothing.
-			if ( Parametres.Laser == 3 )
+			if ( Parametres.Laser == (int)Parametres.Lasers.Memor )
 			{
 				lock (_CBScanner)
 				{
@@ -64,7 +64,7 @@ namespace ObjMobile
         }
         public static void DisableScanner()
         {
-			if ( Parametres.Laser == 3 )
+			if ( Parametres.Laser == (int)Parametres.Lasers.Memor )
 			{
 				lock (_CBScanner)
 				{
