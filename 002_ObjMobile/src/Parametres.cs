@@ -57,25 +57,25 @@ namespace ObjMobile
 		protected static int	_lastVendeur	= 0;
 
 
-		public static bool bDp
+		public static bool bDesactivePrecomptage
 		{
-			get { return _bDp; }
-			set { _bDp = value; }
+			get { return _desactivePrecomptage; }
+			set { _desactivePrecomptage = value; }
 		}
     
-		public static bool bDq
+		public static bool bForceQteUn
 		{
-			get { return _bDq; }
-			set { _bDq = value; }
+			get { return _forceQteUn; }
+			set { _forceQteUn = value; }
 		}
     
 
 	
 		public static string ExecutingPath;
 	
-		protected static bool _bDp = false;
+		protected static bool _desactivePrecomptage = false;
 
-		protected static bool _bDq = false;
+		protected static bool _forceQteUn = false;
 
 
 		/// <summary>
@@ -296,8 +296,8 @@ namespace ObjMobile
 					// flags keep their defaults.
 					if (!sr.EndOfStream)
 					{
-						_bDp						= Convert.ToBoolean(sr.ReadLine());
-						_bDq						= Convert.ToBoolean(sr.ReadLine());
+						_desactivePrecomptage	= Convert.ToBoolean(sr.ReadLine());
+						_forceQteUn				= Convert.ToBoolean(sr.ReadLine());
 					}
 				}
 				catch (Exception e)
@@ -332,8 +332,8 @@ namespace ObjMobile
 				sw.WriteLine(_laser);
 				sw.WriteLine(_lastMag);
 				sw.WriteLine(_lastVendeur);
-				sw.WriteLine(_bDp);
-				sw.WriteLine(_bDq);
+				sw.WriteLine(_desactivePrecomptage);
+				sw.WriteLine(_forceQteUn);
 			}
 			catch (Exception e)
 			{

@@ -25,8 +25,8 @@ namespace ScanMobile
 		private ObjMobile.OButtonVisuel boutonFermer;
 		private System.Windows.Forms.ComboBox comboBoxStock;
 		private System.Windows.Forms.Label labelTitre;
-		private System.Windows.Forms.CheckBox checkDp;
-		private System.Windows.Forms.CheckBox checkDq;
+		private System.Windows.Forms.CheckBox checkBoxDesactivePrecomptage;
+		private System.Windows.Forms.CheckBox checkBoxForceQteUn;
 
 		public OptionsGenerales()
 		{
@@ -37,8 +37,8 @@ namespace ScanMobile
 			this.panelCoulPrecompt.BackColor = Parametres.CouleurPrecompte;
 			this.panelCoulPrecomptHighlight.BackColor = Parametres.CouleurPrecompteHighlight;
 			this.checkBoxClavierAuto.Checked = Parametres.bClavierAuto;
-			this.checkDp.Checked = Parametres.bDp;
-			this.checkDq.Checked = Parametres.bDq;
+			this.checkBoxDesactivePrecomptage.Checked = Parametres.bDesactivePrecomptage;
+			this.checkBoxForceQteUn.Checked = Parametres.bForceQteUn;
 
 			// Settings are saved on every close, including from the title bar, and closing is
 			// never cancelled.
@@ -90,8 +90,8 @@ namespace ScanMobile
 				Parametres.bClavierAuto = true;
 			else 
 				Parametres.bClavierAuto = false;
-			Parametres.bDp = this.checkDp.Checked;
-			Parametres.bDq = this.checkDq.Checked;
+			Parametres.bDesactivePrecomptage = this.checkBoxDesactivePrecomptage.Checked;
+			Parametres.bForceQteUn = this.checkBoxForceQteUn.Checked;
 			// This runs last, so all the values above are written together.
 			Parametres.SaveParams();
 		}
@@ -134,8 +134,8 @@ namespace ScanMobile
 			this.checkBoxClavierAuto = new System.Windows.Forms.CheckBox();
 			this.comboBoxStock = new System.Windows.Forms.ComboBox();
 			this.boutonFermer = new ObjMobile.OButtonVisuel();
-			this.checkDp = new System.Windows.Forms.CheckBox();
-			this.checkDq = new System.Windows.Forms.CheckBox();
+			this.checkBoxDesactivePrecomptage = new System.Windows.Forms.CheckBox();
+			this.checkBoxForceQteUn = new System.Windows.Forms.CheckBox();
 			this.SuspendLayout();
 			// 
 			// labelTitre
@@ -216,21 +216,21 @@ namespace ScanMobile
 			this.boutonFermer.Text = "Fermer";
 			this.boutonFermer.Click += new System.EventHandler(this.boutonFermer_Click);
 			//
-			// checkDp
+			// checkBoxDesactivePrecomptage
 			//
-			this.checkDp.Location = new System.Drawing.Point(12, 214);
-			this.checkDp.Name = "checkDp";
-			this.checkDp.Size = new System.Drawing.Size(216, 16);
-			this.checkDp.TabIndex = 10;
-			this.checkDp.Text = "Désativer le précomtage";
+			this.checkBoxDesactivePrecomptage.Location = new System.Drawing.Point(12, 214);
+			this.checkBoxDesactivePrecomptage.Name = "checkBoxDesactivePrecomptage";
+			this.checkBoxDesactivePrecomptage.Size = new System.Drawing.Size(216, 16);
+			this.checkBoxDesactivePrecomptage.TabIndex = 10;
+			this.checkBoxDesactivePrecomptage.Text = "Désativer le précomtage";
 			//
-			// checkDq
+			// checkBoxForceQteUn
 			//
-			this.checkDq.Location = new System.Drawing.Point(12, 236);
-			this.checkDq.Name = "checkDq";
-			this.checkDq.Size = new System.Drawing.Size(216, 16);
-			this.checkDq.TabIndex = 11;
-			this.checkDq.Text = "Forcer la quantité à UN";
+			this.checkBoxForceQteUn.Location = new System.Drawing.Point(12, 236);
+			this.checkBoxForceQteUn.Name = "checkBoxForceQteUn";
+			this.checkBoxForceQteUn.Size = new System.Drawing.Size(216, 16);
+			this.checkBoxForceQteUn.TabIndex = 11;
+			this.checkBoxForceQteUn.Text = "Forcer la quantité à UN";
 			//
 			// OptionsGenerales
 			//
@@ -238,8 +238,8 @@ namespace ScanMobile
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
 			this.BackColor = System.Drawing.Color.White;
 			this.ClientSize = new System.Drawing.Size(240, 320);
-			this.Controls.Add(checkDq);
-			this.Controls.Add(checkDp);
+			this.Controls.Add(checkBoxForceQteUn);
+			this.Controls.Add(checkBoxDesactivePrecomptage);
 			this.Controls.Add(comboBoxStock);
 			this.Controls.Add(checkBoxClavierAuto);
 			this.Controls.Add(panelCoulPrecomptHighlight);

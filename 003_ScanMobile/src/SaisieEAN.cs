@@ -280,8 +280,8 @@ namespace ScanMobile {
 			this.Controls.Add(this.ListePanel);
 
 			labelQteSaisie.Text = String.Format("Saisie des {0}", _myEntete.GetPublicLibelle());
-			// When bDp is set, pre-count cannot be started from this screen.
-			if (ObjMobile.Parametres.bDp) {
+			// When bDesactivePrecomptage is set, pre-count cannot be started from this screen.
+			if (ObjMobile.Parametres.bDesactivePrecomptage) {
 				checkBoxPrecomptage.Enabled = false;
 			}
 			UpdateCoupleTransfert();
@@ -586,10 +586,10 @@ namespace ScanMobile {
 		}
 
 		private void EnableQte(bool griser) {
-			// When bDq is set, the quantity is locked to automatic whatever is asked. Checking the
-			// box here fires CheckStateChanged again, which calls this method again; the call is
-			// guarded by the Checked test.
-			if (!ObjMobile.Parametres.bDq) {
+			// When bForceQteUn is set, the quantity is locked to automatic whatever is asked.
+			// Checking the box here fires CheckStateChanged again, which calls this method again;
+			// the call is guarded by the Checked test.
+			if (!ObjMobile.Parametres.bForceQteUn) {
 				labelQte.Enabled = griser;
 				numericUpDownQte.Enabled = griser;
 			} else {

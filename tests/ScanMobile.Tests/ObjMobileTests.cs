@@ -15,7 +15,7 @@ namespace ScanMobile.Tests
         public void Old_params_file_without_the_last_two_flags_still_loads()
         {
             SystemFile("params.dat", Articles, "#32cd32", "#ff8c00", "#102030", "True", "False", "False", "True", "3", "12", "4");
-            Parametres.bDp = Parametres.bDq = true;
+            Parametres.bDesactivePrecomptage = Parametres.bForceQteUn = true;
 
             Parametres.LoadParams();
             Assert.Equal(Articles, Parametres.Rep_Files);
@@ -23,7 +23,7 @@ namespace ScanMobile.Tests
             Assert.True(Parametres.bClavierAuto && Parametres.bRFSCheck);
             Assert.False(Parametres.bKeyCheck || Parametres.bCheckExistEAN);
             Assert.Equal(new[] { 3, 12, 4 }, new[] { Parametres.Laser, Parametres.LastMag, Parametres.LastVendeur });
-            Assert.True(Parametres.bDp && Parametres.bDq);
+            Assert.True(Parametres.bDesactivePrecomptage && Parametres.bForceQteUn);
         }
 
         [Fact]

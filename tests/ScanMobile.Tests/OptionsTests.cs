@@ -42,17 +42,17 @@ namespace ScanMobile.Tests
                 folder = ((DirItem)stock.SelectedItem).Repertoire;
                 Ui.Get<Panel>(p, "panelCoulPrecompt").BackColor = Color.FromArgb(0x12, 0x34, 0x56);
                 Ui.Check(p, "checkBoxClavierAuto", true);
-                Ui.Check(p, "checkDp", true);
-                Ui.Check(p, "checkDq", true);
+                Ui.Check(p, "checkBoxDesactivePrecomptage", true);
+                Ui.Check(p, "checkBoxForceQteUn", true);
             });
             Parametres.Rep_Files = "";
             Parametres.CouleurPrecompte = Color.Black;
-            Parametres.bClavierAuto = Parametres.bDp = Parametres.bDq = false;
+            Parametres.bClavierAuto = Parametres.bDesactivePrecomptage = Parametres.bForceQteUn = false;
 
             Parametres.LoadParams();
             Assert.Equal(folder, Parametres.Rep_Files);
             Assert.Equal(Color.FromArgb(0x12, 0x34, 0x56).ToArgb(), Parametres.CouleurPrecompte.ToArgb());
-            Assert.True(Parametres.bClavierAuto && Parametres.bDp && Parametres.bDq);
+            Assert.True(Parametres.bClavierAuto && Parametres.bDesactivePrecomptage && Parametres.bForceQteUn);
         }
 
         [Fact]

@@ -210,8 +210,8 @@ namespace ScanMobile.Tests
             Parametres.bCheckExistEAN = true;
             Parametres.bRFSCheck = false;
             Parametres.bClavierAuto = false;
-            Parametres.bDp = false;
-            Parametres.bDq = false;
+            Parametres.bDesactivePrecomptage = false;
+            Parametres.bForceQteUn = false;
             Parametres.Laser = 0;
             Directory.CreateDirectory(Parametres.Rep_System);
             foreach (string f in new[] { "params.dat", "barcodes.dat" })
