@@ -324,8 +324,7 @@ namespace ScanMobile
             }
 
             // Title width is 80% of the screen width, for example 192 on a 240-pixel screen.
-            int w = 80 * Screen.PrimaryScreen.Bounds.Width / 100;
-            labelTitreEntete.Width = w;
+            labelTitreEntete.Width = 80 * Screen.PrimaryScreen.Bounds.Width / 100;
             labelTitreEntete.Text = GetFormName();
 		}
 
@@ -336,18 +335,16 @@ namespace ScanMobile
         /// </summary>
         public void StartReservation()
         {
-            string newname = current_file;
-            string newismonitoredname = newname.Replace("SPE", "SPEX");
-            File.Move(newname, newismonitoredname);
-            current_file = newismonitoredname;
+            string reservedname = current_file.Replace("SPE", "SPEX");
+            File.Move(current_file, reservedname);
+            current_file = reservedname;
         }
 
         public void EndReservation()
         {
-            string newname = current_file;
-            string newismonitoredname = newname.Replace("SPEX", "SPE");
-            File.Move(newname, newismonitoredname);
-            current_file = newismonitoredname;
+            string releasedname = current_file.Replace("SPEX", "SPE");
+            File.Move(current_file, releasedname);
+            current_file = releasedname;
         }
 
 		private void buttonValid_Click(object sender, System.EventArgs e)
