@@ -60,9 +60,9 @@ namespace ScanMobile
                 this.DialogResult = DialogResult.OK;
                 this.Close();
             }
-            catch (Exception tutu)
+            catch (Exception ex)
             {
-                MessageBox.Show(tutu.Message, "Erreur!");
+                MessageBox.Show(ex.Message, "Erreur!");
             }
         }
 

@@ -39,7 +39,7 @@ namespace ScanMobile
 			this.textBoxNewCode.Focus();
 			this.textBoxNewCode.SelectAll();
 			// Qte must lie within the control's range of 0 to 999, or setting Value throws.
-			this.numericUpDownQte.Value = (Decimal)codebarre.Qte;
+			this.numericUpDownQte.Value = codebarre.Qte;
 			// Preset to Cancel so that closing the dialog any way other than Valider reports
 			// Cancel. Only a successful validation sets OK.
 			this.DialogResult = System.Windows.Forms.DialogResult.Cancel;

@@ -52,7 +52,7 @@ namespace ScanMobile
 		    this.buttonAbout.Anchor = (System.Windows.Forms.AnchorStyles)
 		                              (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
 		    this.buttonAbout.bWhiteStyle = true;
-		    this.buttonAbout.Font = new System.Drawing.Font("Tahoma", ((System.Single)(9F)), System.Drawing.FontStyle.Bold);
+		    this.buttonAbout.Font = new System.Drawing.Font("Tahoma", 9F, System.Drawing.FontStyle.Bold);
 		    this.buttonAbout.ForeColor = System.Drawing.Color.LightSteelBlue;
 		    this.buttonAbout.Icone = ((System.Drawing.Bitmap)(resources.GetObject("buttonAbout.Icone")));
 		    this.buttonAbout.Location = new System.Drawing.Point(24, 55);
@@ -67,7 +67,7 @@ namespace ScanMobile
 		    this.buttonOptGen.Anchor = (System.Windows.Forms.AnchorStyles)
 		                               (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right);
 		    this.buttonOptGen.bWhiteStyle = true;
-		    this.buttonOptGen.Font = new System.Drawing.Font("Tahoma", ((System.Single)(9F)), System.Drawing.FontStyle.Bold);
+		    this.buttonOptGen.Font = new System.Drawing.Font("Tahoma", 9F, System.Drawing.FontStyle.Bold);
 		    this.buttonOptGen.ForeColor = System.Drawing.Color.LightSteelBlue;
 		    this.buttonOptGen.Icone = ((System.Drawing.Bitmap)(resources.GetObject("buttonOptGen.Icone")));
 		    this.buttonOptGen.Location = new System.Drawing.Point(24, 95);
@@ -82,7 +82,7 @@ namespace ScanMobile
 		    this.buttonOptEAN.Anchor = (System.Windows.Forms.AnchorStyles)
 		                               (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right);
 		    this.buttonOptEAN.bWhiteStyle = true;
-		    this.buttonOptEAN.Font = new System.Drawing.Font("Tahoma", ((System.Single)(9F)), System.Drawing.FontStyle.Bold);
+		    this.buttonOptEAN.Font = new System.Drawing.Font("Tahoma", 9F, System.Drawing.FontStyle.Bold);
 		    this.buttonOptEAN.ForeColor = System.Drawing.Color.LightSteelBlue;
 		    this.buttonOptEAN.Icone = ((System.Drawing.Bitmap)(resources.GetObject("buttonOptEAN.Icone")));
 		    this.buttonOptEAN.Location = new System.Drawing.Point(24, 134);
@@ -97,7 +97,7 @@ namespace ScanMobile
 		    this.buttonOptLaser.Anchor = (System.Windows.Forms.AnchorStyles)
 		                                 (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right);
 		    this.buttonOptLaser.bWhiteStyle = true;
-		    this.buttonOptLaser.Font = new System.Drawing.Font("Tahoma", ((System.Single)(9F)), System.Drawing.FontStyle.Bold);
+		    this.buttonOptLaser.Font = new System.Drawing.Font("Tahoma", 9F, System.Drawing.FontStyle.Bold);
 		    this.buttonOptLaser.ForeColor = System.Drawing.Color.LightSteelBlue;
 		    this.buttonOptLaser.Icone = ((System.Drawing.Bitmap)(resources.GetObject("buttonOptLaser.Icone")));
 		    this.buttonOptLaser.Location = new System.Drawing.Point(24, 174);
@@ -169,31 +169,31 @@ namespace ScanMobile
 		/// </summary>
 		private void buttonAbout_Click( object sender, System.EventArgs e )
 		{
-			OptionsAbout oMessageBox = new OptionsAbout();
-			oMessageBox.ShowDialog();
-			oMessageBox.Dispose();
+			OptionsAbout oPage = new OptionsAbout();
+			oPage.ShowDialog();
+			oPage.Dispose();
 		}
 
 		private void buttonOptGen_Click(object sender, System.EventArgs e)
 		{
-			OptionsGenerales oMessageBox = new OptionsGenerales();
-			oMessageBox.ShowDialog();
-			oMessageBox.Dispose();
+			OptionsGenerales oPage = new OptionsGenerales();
+			oPage.ShowDialog();
+			oPage.Dispose();
 		}
 
 		private void buttonOptEAN_Click(object sender, System.EventArgs e)
 		{
-			OptionsEAN oMessageBox = new OptionsEAN();
-			oMessageBox.ShowDialog();
-			oMessageBox.Dispose();
+			OptionsEAN oPage = new OptionsEAN();
+			oPage.ShowDialog();
+			oPage.Dispose();
 		}
 
 
         private void buttonOptLaser_Click(object sender, EventArgs e)
         {
-            ScanMobile.OptionsLaser oMessageBox = new OptionsLaser();
-            oMessageBox.ShowDialog();
-            oMessageBox.Dispose();
+            OptionsLaser oPage = new OptionsLaser();
+            oPage.ShowDialog();
+            oPage.Dispose();
         }
 
 

@@ -446,7 +446,7 @@ namespace ScanMobile
 
 		private void menuItemModifE_Click(object sender, System.EventArgs e)
 		{
-			((Form)_myEntete).ShowDialog();
+			_myEntete.ShowDialog();
 		}
 
 		private void AutoKeyBoardTextBoxCArt_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
