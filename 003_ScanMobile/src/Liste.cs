@@ -133,19 +133,19 @@ namespace ScanMobile
 						string magdest = Convert.ToString(Convert.ToInt32(headercode.Substring(headercode.IndexOf('D') + 1, 3)));
 						if (OAssistantMag.Magasins().ByHash.ContainsKey(magdest))
 						{
-							mag = $"{magdest} : {OAssistantMag.Magasins().ByHash[magdest.ToString()]}";
+							mag = $"{magdest} : {OAssistantMag.Magasins().ByHash[magdest]}";
 						}
 						else
 						{
-							mag = $"{magdest}";
+							mag = magdest;
 						}
 						if (OAssistantMag.Magasins().ByHash.ContainsKey(magsrc))
 						{
-							magcrediteur = $"{magsrc} : {OAssistantMag.Magasins().ByHash[magsrc.ToString()]}";
+							magcrediteur = $"{magsrc} : {OAssistantMag.Magasins().ByHash[magsrc]}";
 						}
 						else
 						{
-							magcrediteur = $"{magsrc}";
+							magcrediteur = magsrc;
 						}
 					}
 					else
@@ -159,7 +159,7 @@ namespace ScanMobile
 						}
 						else
 						{
-							mag = $"{key}";
+							mag = key;
 						}
 					}
 					// A fourth line replaces the source store in the last column.
