@@ -296,14 +296,14 @@ namespace ScanMobile {
 			// Only transfer headers carry a debit/credit store pair.
 			if (_myEntete is EnteteTransfert) {
 				try {
-					EnteteTransfert myCurentEntete = (EnteteTransfert) _myEntete;
+					EnteteTransfert myCurrentEntete = (EnteteTransfert) _myEntete;
 					// on ajoute le couple de mag
-					if (myCurentEntete.bModified) {
+					if (myCurrentEntete.bModified) {
 						GFiles.GFRecordCoupleMag myRecord = new GFiles.GFRecordCoupleMag();
-						myRecord.MagDeb = myCurentEntete.MagDeb;
-						myRecord.MagCred = myCurentEntete.MagCred;
+						myRecord.MagDeb = myCurrentEntete.MagDeb;
+						myRecord.MagCred = myCurrentEntete.MagCred;
 						ListePanel.Add(myRecord);
-						myCurentEntete.bModified = false;
+						myCurrentEntete.bModified = false;
 					}
 				} catch (Exception ex) {
 					throw new Exception("Err. MaJ Mag/Transfert : " + ex.Message, ex);
@@ -580,18 +580,18 @@ namespace ScanMobile {
 			}
 		}
 
-		private void EnableCodeArt(bool griser) {
-			AutoKeyBoardTextBoxCArt.Enabled = griser;
-			labelCArt.Enabled = griser;
+		private void EnableCodeArt(bool actif) {
+			AutoKeyBoardTextBoxCArt.Enabled = actif;
+			labelCArt.Enabled = actif;
 		}
 
-		private void EnableQte(bool griser) {
+		private void EnableQte(bool actif) {
 			// When bForceQteUn is set, the quantity is locked to automatic whatever is asked.
 			// Checking the box here fires CheckStateChanged again, which calls this method again;
 			// the call is guarded by the Checked test.
 			if (!ObjMobile.Parametres.bForceQteUn) {
-				labelQte.Enabled = griser;
-				numericUpDownQte.Enabled = griser;
+				labelQte.Enabled = actif;
+				numericUpDownQte.Enabled = actif;
 			} else {
 				// on passe en lecture seule et on met les valeurs à celles qui s'impose
 				labelQte.Enabled = false;

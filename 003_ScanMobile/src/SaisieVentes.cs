@@ -91,7 +91,7 @@ namespace ScanMobile
 			this.textBoxRemise.KeyPress += new KeyPressEventHandler(textBoxRemise_KeyPress);
             // The third child control of the RFS assistant is taken as its code input box; Enter
             // there moves on to quantity, as it does from the barcode box.
-            this.AssistRFS.Controls[2].KeyPress += new KeyPressEventHandler(SaisieVentes_KeyPress);
+            this.AssistRFS.Controls[2].KeyPress += new KeyPressEventHandler(AssistRFS_KeyPress);
 			this.Closing += new System.ComponentModel.CancelEventHandler(SaisieVentes_Closing);
 
             this.ChooseScan();
@@ -321,7 +321,7 @@ namespace ScanMobile
 			this.buttonOptions.Size = new System.Drawing.Size(68, 20);
 			this.buttonOptions.TabIndex = 1;
 			this.buttonOptions.Text = "Options";
-			this.buttonOptions.Click += new System.EventHandler(this.buttonModif_Click);
+			this.buttonOptions.Click += new System.EventHandler(this.buttonOptions_Click);
 			// 
 			// buttonAnnuler
 			// 
@@ -522,7 +522,7 @@ namespace ScanMobile
 
                         // With bRFSCheck off an RFS code must be exactly three characters, and
                         // with it on at most three; an empty code passes both tests.
-                        if (AssistRFS.Controls[2].Text.Length != 3 && !Parametres.bRFSCheck && AssistRFS.Controls[2].Text != "".Trim())
+                        if (AssistRFS.Controls[2].Text.Length != 3 && !Parametres.bRFSCheck && AssistRFS.Controls[2].Text != "")
 						{
                             DisplayError("Le code RFS n'est pas valide ! Il faut 3 caractères !");
                             AssistRFS.Controls[2].Focus();
@@ -530,7 +530,7 @@ namespace ScanMobile
                             return;
 						}
 
-                        if (AssistRFS.Controls[2].Text.Length > 3 && Parametres.bRFSCheck && AssistRFS.Controls[2].Text != "".Trim())
+                        if (AssistRFS.Controls[2].Text.Length > 3 && Parametres.bRFSCheck && AssistRFS.Controls[2].Text != "")
 						{
                             DisplayError("Le code RFS n'est pas valide ! Il faut au plus 3 caractères !");
                             AssistRFS.Controls[2].Focus();
@@ -566,8 +566,8 @@ namespace ScanMobile
                     this.listViewDebits.Items.Remove(listViewDebits.Items[listViewDebits.FocusedItem.Index]);
                 }
 
-				string sAdd1 = string.Empty;
-				string sAdd2 = string.Empty;
+				string sCode = string.Empty;
+				string sRFS = string.Empty;
 
                 // The seventh column marks the entry mode: "NO" for a barcode line, "YES" for an
                 // RFS line. menuItemModify_Click relies on these two values to restore the right
@@ -576,13 +576,13 @@ namespace ScanMobile
                 {
                     // Only the barcode path stores the formatted EAN; the RFS path stores the
                     // assistant's code as entered.
-                    sAdd1 = myLine.EanFormatted;
-                    sAdd2 = "NO";
+                    sCode = myLine.EanFormatted;
+                    sRFS = "NO";
                 }
                 else
                 {
-                    sAdd1 = AssistRFS.Code.ToString();
-                    sAdd2 = "YES";
+                    sCode = AssistRFS.Code;
+                    sRFS = "YES";
                 }
 
 
@@ -590,13 +590,13 @@ namespace ScanMobile
                 // zero.
                 this.listViewDebits.Items.Add(
 					new ListViewItem(new string[]{
-						sAdd1,
+						sCode,
 						this.numericUpDownQte.Value.ToString(),
 						this.CheckSolde.Checked.ToString(),
 						this.textBoxRemise.Text,
                         "",
                         "",
-						sAdd2
+						sRFS
                     }
 					)
 				);
@@ -699,7 +699,7 @@ namespace ScanMobile
 			}
 		}
 
-        private void SaisieVentes_KeyPress(object sender, KeyPressEventArgs e)
+        private void AssistRFS_KeyPress(object sender, KeyPressEventArgs e)
         {
             if (e.KeyChar == '\r')
             {
@@ -796,7 +796,7 @@ namespace ScanMobile
 			_myEntete.ShowDialog();
 		}
 
-		private void buttonModif_Click(object sender, System.EventArgs e)
+		private void buttonOptions_Click(object sender, System.EventArgs e)
 		{
 			if(this.listViewDebits.SelectedIndices.Count > 0)
 			{
