@@ -423,7 +423,8 @@ namespace ScanMobile
             {
                 // Written with the invariant short date format so Init can parse it on any
                 // culture.
-                string tdate = GetDateValue(textBoxDate.Text).ToString("d", CultureInfo.InvariantCulture);
+                DateTime date = GetDateValue(textBoxDate.Text);
+                string tdate = date.ToString("d", CultureInfo.InvariantCulture);
                 string plibelle = textBoxLibelle.Text;
                 // The StreamWriter overwrites the file, so header fields not written by
                 // WriteEntete are lost.
@@ -432,7 +433,7 @@ namespace ScanMobile
                 // An empty or blank label is replaced with a label built from the date as the
                 // screen shows it.
                 if (plibelle.Trim() == "")
-                    sw.WriteLine(String.Format("Fichier du {0}", GetDateValue(textBoxDate.Text).ToShortDateString()));//libelle
+                    sw.WriteLine(String.Format("Fichier du {0}", date.ToShortDateString()));//libelle
                 else
                     sw.WriteLine(plibelle);//libelle
                 this.WriteEntete(sw);
